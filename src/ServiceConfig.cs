@@ -60,6 +60,7 @@ namespace KactusDiscovery
         public void GetServiceConfig()
         {
             ObtenerDireccion();
+            endpoint = new EndpointAddress(protocolo + "://" + servidor);
 
             if (protocolo == "net.tcp")
             {

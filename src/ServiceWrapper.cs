@@ -107,7 +107,7 @@ namespace KactusDiscovery
             var direccion = ObtenerDireccion("", false);
             var pProtocolo = "net.tcp";
 
-            direccion = pProtocolo + direccion;
+            direccion = pProtocolo + "://" + direccion;
             
             var endpoint = new EndpointAddress(direccion);
 
@@ -158,7 +158,7 @@ namespace KactusDiscovery
             }
             else
             {
-                direccion = pProtocolo + "://" + pAppserver + direccion + "/ws";
+                direccion = pProtocolo + "://" + direccion + "/ws";
 
                 throw new Exception(direccion);
             }
