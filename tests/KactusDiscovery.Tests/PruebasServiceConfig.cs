@@ -1,0 +1,44 @@
+using System.ServiceModel;
+using Microsoft.Win32;
+using Xunit;
+
+namespace KactusDiscovery.Tests
+{
+    public class PruebasServiceConfig
+    {
+        static ServiceConfig Leer(string protocolo)
+        {
+            using (RegistryKey clave = Registry.CurrentUser.CreateSubKey("CoSymUndoAsq"))
+            {
+                clave.SetValue("CusVerB", "localhost:8090");
+                clave.SetValue("protocolo", protocolo);
+            }
+            try
+            {
+                var config = new ServiceConfig();
+                config.GetServiceConfig();
+                return config;
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree("CoSymUndoAsq");
+            }
+        }
+
+        [Fact]
+        public void LeeProtocoloServidorBindingYEndpointDelRegistro()
+        {
+            ServiceConfig tcp = Leer("TCP");
+            Assert.Equal("net.tcp", tcp.Protocolo);
+            Assert.Equal("localhost:8090", tcp.Servidor);
+            Assert.IsType<NetTcpBinding>(tcp.Binding);
+            Assert.Equal("net.tcp://localhost:8090/", tcp.Endpoint.Uri.ToString());
+
+            ServiceConfig http = Leer("HTTP");
+            Assert.Equal("http", http.Protocolo);
+            Assert.IsType<WSHttpBinding>(http.Binding);
+            Assert.True(((WSHttpBinding)http.Binding).ReliableSession.Enabled);
+            Assert.Equal("http://localhost:8090/", http.Endpoint.Uri.ToString());
+        }
+    }
+}
