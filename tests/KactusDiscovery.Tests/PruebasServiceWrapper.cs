@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using KactusDiscovery;
 using ServidorNegocio;
 using Xunit;
 
