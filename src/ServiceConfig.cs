@@ -67,7 +67,7 @@ namespace KactusDiscovery
                 NetTcpBinding bind = new NetTcpBinding(SecurityMode.None);
 
                 bind.MaxReceivedMessageSize = int.MaxValue;
-                bind.SendTimeout = TimeSpan.MaxValue;
+                bind.SendTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
                 bind.ReaderQuotas.MaxArrayLength = int.MaxValue;
                 bind.ReaderQuotas.MaxStringContentLength = int.MaxValue;
                 bind.ReceiveTimeout = TimeSpan.MaxValue;

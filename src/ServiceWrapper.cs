@@ -114,7 +114,7 @@ namespace KactusDiscovery
             var binding = new NetTcpBinding(SecurityMode.None);
 
             binding.MaxReceivedMessageSize = int.MaxValue;
-            binding.SendTimeout = TimeSpan.MaxValue;
+            binding.SendTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
             binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
             binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
             binding.ReceiveTimeout = TimeSpan.MaxValue;
@@ -144,7 +144,7 @@ namespace KactusDiscovery
                 NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
 
                 binding.MaxReceivedMessageSize = int.MaxValue;
-                binding.SendTimeout = TimeSpan.MaxValue;
+                binding.SendTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
                 binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
                 binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
                 binding.ReceiveTimeout = TimeSpan.MaxValue;

@@ -1,5 +1,6 @@
 using System.ServiceModel;
 using Microsoft.Win32;
+using ServidorNegocio;
 using Xunit;
 
 namespace KactusDiscovery.Tests
@@ -33,6 +34,12 @@ namespace KactusDiscovery.Tests
             Assert.Equal("localhost:8090", tcp.Servidor);
             Assert.IsType<NetTcpBinding>(tcp.Binding);
             Assert.Equal("net.tcp://localhost:8090/", tcp.Endpoint.Uri.ToString());
+            using (ServidorNegocio.Program.AbrirServidor("localhost:18094"))
+            {
+                var fabrica = new ChannelFactory<IEmpleadoWCF>(tcp.Binding, "net.tcp://localhost:18094/Kactus/KactusCoreServices/Empleado.svc");
+                Assert.Equal("Hola registro desde localhost:18094", fabrica.CreateChannel().Saludar("registro"));
+                fabrica.Close();
+            }
 
             ServiceConfig http = Leer("HTTP");
             Assert.Equal("http", http.Protocolo);
