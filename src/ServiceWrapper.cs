@@ -175,8 +175,11 @@ namespace KactusDiscovery
                 {
                     throw new ObjectDisposedException("Resource ServiceWrapper<" + typeof(T) + "> has been disposed");
                 }
-                factory = new ChannelFactory<T>(binding, endpoint);
-                channel = factory.CreateChannel();
+                if (channel == null)
+                {
+                    factory = new ChannelFactory<T>(binding, endpoint);
+                    channel = factory.CreateChannel();
+                }
                 return channel;
             }
         }

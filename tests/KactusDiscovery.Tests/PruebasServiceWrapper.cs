@@ -45,6 +45,7 @@ namespace KactusDiscovery.Tests
                 var proxy = new ServiceWrapper<IEmpleadoWCF>("TCP", "localhost:18093");
                 var canal = (IClientChannel)proxy.Channel;
                 ((IEmpleadoWCF)canal).Saludar("web");
+                proxy.Channel.Saludar("otra vez");
 
                 proxy.Dispose();
 
