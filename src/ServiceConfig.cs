@@ -80,7 +80,7 @@ namespace KactusDiscovery
             }
             else
             {
-                WSHttpBinding bind = new WSHttpBinding(SecurityMode.None, true);
+                WSHttpBinding bind = new WSHttpBinding(protocolo == "https" ? SecurityMode.Transport : SecurityMode.None, true);
 
                 bind.MaxReceivedMessageSize = int.MaxValue;
                 bind.SendTimeout = TimeSpan.MaxValue;

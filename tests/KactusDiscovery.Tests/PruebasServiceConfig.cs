@@ -46,6 +46,10 @@ namespace KactusDiscovery.Tests
             Assert.IsType<WSHttpBinding>(http.Binding);
             Assert.True(((WSHttpBinding)http.Binding).ReliableSession.Enabled);
             Assert.Equal("http://localhost:8090/", http.Endpoint.Uri.ToString());
+
+            ServiceConfig https = Leer("HTTPS");
+            Assert.Equal("https://localhost:8090/", https.Endpoint.Uri.ToString());
+            Assert.Equal(https.Endpoint.Uri.Scheme, https.Binding.Scheme);
         }
     }
 }
