@@ -44,10 +44,10 @@ namespace KactusDiscovery
 
         public void ObtenerDireccion()
         {
-            RegistryKey programaRalrefen = Registry.CurrentUser.OpenSubKey("CoSymUndoAsq", false);
-            servidor = (string)programaRalrefen.GetValue("CusVerB");
-            string protocolo = (string)programaRalrefen.GetValue("protocolo");
-            programaRalrefen.Close();
+            RegistryKey claveRegistro = Registry.CurrentUser.OpenSubKey("CoSymUndoAsq", false);
+            servidor = (string)claveRegistro.GetValue("CusVerB");
+            string protocolo = (string)claveRegistro.GetValue("protocolo");
+            claveRegistro.Close();
 
             if (protocolo == "HTTP")
                 this.protocolo = "http";
