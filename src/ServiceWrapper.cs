@@ -86,9 +86,7 @@ namespace KactusDiscovery
                 //Si se hayo el programa
                 if (programa.Count() > 0)
                 {
-                    ProgramElement temp = programa.First();
-
-                    server = temp.BusinessSever;
+                    server = programa.First().BusinessSever;
                 }
             }
 
@@ -135,7 +133,7 @@ namespace KactusDiscovery
             //Configurar Binding y EndpointAddress, no requiere parámetros
             direccion = ObtenerDireccion(pAppserver, true);
 
-            if (pProtocolo.ToString().Equals("TCP", StringComparison.OrdinalIgnoreCase))
+            if (pProtocolo.Equals("TCP", StringComparison.OrdinalIgnoreCase))
             {
                 direccion = "net.tcp://" + direccion;
             
